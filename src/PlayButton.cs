@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members; behaves exactly as CoreButton.
+/// </summary>
+public class PlayButton : CoreButton 
+{
+
+}
