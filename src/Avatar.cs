@@ -19,8 +19,8 @@ public class Avatar : MonoBehaviour {
 	public AudioClip connectSound;
 
 	[SerializeField]
-	private CoreToggle mouth;
-	public CoreToggle Mouth {
+	private Mouth mouth;
+	public Mouth Mouth {
 		get { return this.mouth; }
 	}
 }

@@ -31,7 +31,7 @@ public class QuitDialog : CoreDialog
 	protected override void OnShown ()
 	{
 		base.OnShown ();
-		if (ResultState == ResultStates.None) {
+		if (ResultState == Result.None) {
 			buttonYes.Show (4f);
 			buttonNo.Show(4f);
 		}
