@@ -69,7 +69,7 @@ public class GameScreen : CoreScreen
 
         perfectDialog.OnStatusChanged += (sender) =>
         {
-            if (sender.CurrentState == CoreDialog.State.Hidden && sender.ResultState == CoreDialog.Result.Close)
+            if (sender.CurrentState == CoreDialog.State.Off && sender.ResultState == CoreDialog.Result.Close)
             {
                 OnNextPressed();
             }
@@ -77,7 +77,7 @@ public class GameScreen : CoreScreen
 
         completedDialog.OnStatusChanged += (sender) =>
         {
-            if (sender.CurrentState == CoreDialog.State.Hidden && sender.ResultState == CoreDialog.Result.Close)
+            if (sender.CurrentState == CoreDialog.State.Off && sender.ResultState == CoreDialog.Result.Close)
             {
                 OnNextPressed();
             }
@@ -111,6 +111,7 @@ public class GameScreen : CoreScreen
         condialogshowed = false;
 
         gameArea.Init(levelResource);
+        Refresh();
     }
 
     protected override void OnUpdate()
