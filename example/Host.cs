@@ -75,6 +75,9 @@ public class Host {
 	/// Presses on the first cell, moves through the others a frame each, releases.
 	/// </summary>
 	public void Drag (params string[] cells) {
+		if (!Scene.Game.gameObject.activeInHierarchy) {
+			throw new ArgumentException ("no board on the screen");
+		}
 		int size = Scene.GameArea.levelResource.Size;
 		Touch (cells.Select (cell => {
 			int[] rc = cell.Split (',').Select (int.Parse).ToArray ();
