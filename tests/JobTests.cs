@@ -103,7 +103,7 @@ public class JobTests : GameTest {
 		string screen = Run (Level1Row0);
 		Assert.Contains ("dialog: CompletedDialog\ntext: Level completed! | Moves: 6 / Required: 5 | Continue", screen);
 		Assert.Equal (6, PlayerData.GetLevelByNumber (1).Best);
-		Assert.Contains ("text: Level 2 |", Run ("tap Continue"));
+		Assert.Contains ("text: Level 2 | Connections: 0/4 | Coverage: 0% | Moves: 0 Best: -", Run ("tap Continue"));
 	}
 
 	[Fact]
