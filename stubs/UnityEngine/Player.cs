@@ -141,11 +141,7 @@ namespace UnityEngine {
 		public const float deltaTime = 1f / 30;
 		public const float smoothDeltaTime = deltaTime;
 
-		public static int frameCount { get; internal set; }
-
-		public static float time {
-			get { return (float)now; }
-		}
+		internal static int frameCount;
 
 		public static float realtimeSinceStartup {
 			get { return (float)now; }
