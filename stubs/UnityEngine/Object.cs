@@ -51,11 +51,6 @@ namespace UnityEngine {
 			return name;
 		}
 
-		public static T Instantiate<T> (T original) where T : Object {
-			Transform t = GameObjectOf (original).transform;
-			return Instantiate (original, t.position, t.rotation);
-		}
-
 		/// <summary>
 		/// Clones the original's whole hierarchy with its serialized fields and returns the clone's
 		/// counterpart of the original.
