@@ -38,6 +38,10 @@ public static class CoreAudio {
 	private static AudioSource audioSource;
 	private static MonoBehaviour _coroutineObject;
 
+	// Unity adds no bare MonoBehaviour, so the coroutines run on this empty one.
+	private class CoroutineHost : MonoBehaviour {
+	}
+
 	static CoreAudio () {
 		// A missing key reads as 1, so sounds and music start enabled on first run.
 		CoreAudio._isSounds = PlayerPrefs.GetInt ("isSounds", 1) == 0 ? false : true;
@@ -46,7 +50,7 @@ public static class CoreAudio {
 		GameObject coreAudioObject = new GameObject ("CoreAudioObject");
 		coreAudioObject.AddComponent <AudioListener> ();
 		CoreAudio.audioSource = coreAudioObject.AddComponent <AudioSource> ();
-		CoreAudio._coroutineObject = coreAudioObject.AddComponent <MonoBehaviour> ();
+		CoreAudio._coroutineObject = coreAudioObject.AddComponent <CoroutineHost> ();
 
 		UnityEngine.Object.DontDestroyOnLoad (coreAudioObject);
 	}

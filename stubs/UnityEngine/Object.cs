@@ -201,6 +201,11 @@ namespace UnityEngine {
 		}
 
 		public Component AddComponent (Type type) {
+			// As in Unity, the base MonoBehaviour (like any abstract type) is no component of its own.
+			if (type == typeof (MonoBehaviour) || type.IsAbstract) {
+				Debug.LogError ("AddComponent asking for invalid type " + type.Name);
+				return null;
+			}
 			foreach (RequireComponent required in type.GetCustomAttributes (typeof (RequireComponent), true)) {
 				if (GetComponent (required.type) == null) {
 					AddComponent (required.type);
