@@ -43,8 +43,12 @@ public class DifficultyScreen : CoreScreen {
 
 		this.difficultyButtons = GetComponentsInChildren <DifficultyButton> ();
 
-		// A random comparer is not consistent, so the pop-in order comes out roughly shuffled.
-		Array.Sort (difficultyButtons, (DifficultyButton item1, DifficultyButton item2) => { return UnityEngine.Random.Range (-1, 2); } );
+		// Sorted by one random key per button, so the pop-in order comes out shuffled.
+		float[] sortKeys = new float[difficultyButtons.Length];
+		for (int i = 0; i < sortKeys.Length; i++) {
+			sortKeys [i] = UnityEngine.Random.Range (0f, 1f);
+		}
+		Array.Sort (sortKeys, difficultyButtons);
 
 		foreach (DifficultyButton difficultyButton in difficultyButtons) {
 			// Assumes levelScreen holds a LevelScreen; otherwise the cast gives null and the click
