@@ -201,8 +201,8 @@ namespace UnityEngine {
 		}
 
 		public Component AddComponent (Type type) {
-			// As in Unity, the base MonoBehaviour (like any abstract type) is no component of its own.
-			if (type == typeof (MonoBehaviour) || type.IsAbstract) {
+			// As in Unity, the base MonoBehaviour is no component of its own.
+			if (type == typeof (MonoBehaviour)) {
 				Debug.LogError ("AddComponent asking for invalid type " + type.Name);
 				return null;
 			}
