@@ -59,7 +59,7 @@ public class GameArea : MonoBehaviour
             pos.x = transform.position.x - (levelResource.Size * rect.width / 2) + rect.width / 2;
             for (int k = 0; k < levelResource.Size; k++)
             {
-                GameCell go = Instantiate(cellPrefab, pos, Quaternion.identity) as GameCell;
+                GameCell go = Instantiate(cellPrefab, pos, Quaternion.identity);
                 go.name = "cell" + (i * levelResource.Size + k).ToString();
                 // CellsData is row-major, so index i*Size+k is row i, column k; its length must be
                 // at least Size*Size.

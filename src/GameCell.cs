@@ -110,7 +110,7 @@ public class GameCell : MonoBehaviour
         {
             Type = CellType.Avatar;
             AvatarIndex = data - 1;
-            avatar = Instantiate(avatarsPrefab[AvatarIndex], transform.position, Quaternion.identity) as Avatar;
+            avatar = Instantiate(avatarsPrefab[AvatarIndex], transform.position, Quaternion.identity);
 			avatar.transform.parent = this.transform;
             if (avatar.Mouth != null)
             {

@@ -116,11 +116,11 @@ public class LevelScreen : CoreScreen
 			// column left and one row above.
 			float x = levelContainer.transform.position.x + ((levelButtons.Count % 5)-2)*196;
 			float y = levelContainer.transform.position.y - ((levelButtons.Count / 5)-2)*196;
-			LevelButton newLevelButton = Instantiate(levelButtonPrefab,  new Vector3(x,y,levelContainer.transform.position.z), Quaternion.identity) as LevelButton;
+			LevelButton newLevelButton = Instantiate(levelButtonPrefab,  new Vector3(x,y,levelContainer.transform.position.z), Quaternion.identity);
 			newLevelButton.transform.parent = levelContainer.transform;
 			newLevelButton.Init(level);
 			newLevelButton.OnClick += delegate(CoreButton sender) {
-				((gameScreen as GameScreen)).Show(((sender as LevelButton)).LevelResource);
+				(gameScreen as GameScreen).Show((sender as LevelButton).LevelResource);
 			};
 			// The position is already fixed by load order; the random insert only shuffles reveal
 			// order. The exclusive upper bound keeps the newest button off the end.
