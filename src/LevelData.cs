@@ -31,7 +31,7 @@ public class LevelData : MonoBehaviour
 	/// </summary>
 	public int Number{ get{ 
 		int n = 0;
-		bool isNumeric = Int32.TryParse (Regex.Replace (name, "[\\D]", string.Empty), out n);
+		Int32.TryParse (Regex.Replace (name, "[\\D]", string.Empty), out n);
 		return n; 
 	}}
 	
