@@ -20,7 +20,7 @@ public class SplashScreen : CoreScreen {
 
 	private void SetLanguage () {
 		LanguageManager.SetDontDestroyOnLoad ();
-		string savedLangCode = PlayerPrefs.GetString ("user_lang", string.Empty);
+		string savedLangCode = PlayerPrefs.GetString (SettingsScreen.KEY_USER_LANGUAGE, string.Empty);
 		if (!savedLangCode.Equals (string.Empty)) {
 			LanguageManager.Instance.ChangeLanguage (savedLangCode);
 		} else {
