@@ -114,8 +114,8 @@ public class LevelScreen : CoreScreen
 		{
 			// Five columns 196 apart, centred on the container. The 7th button (count 6) sits one
 			// column left and one row above.
-			float x = levelContainer.transform.position.x + ((levelButtons.Count % 5)-2)*196;
-			float y = levelContainer.transform.position.y - ((levelButtons.Count / 5)-2)*196;
+			float x = levelContainer.transform.position.x + ((levelButtons.Count % 5)-2)*(LevelButton.SIZE + LevelButton.MARGIN);
+			float y = levelContainer.transform.position.y - ((levelButtons.Count / 5)-2)*(LevelButton.SIZE + LevelButton.MARGIN);
 			LevelButton newLevelButton = Instantiate(levelButtonPrefab,  new Vector3(x,y,levelContainer.transform.position.z), Quaternion.identity);
 			newLevelButton.transform.parent = levelContainer.transform;
 			newLevelButton.Init(level);
@@ -125,7 +125,7 @@ public class LevelScreen : CoreScreen
 			// The position is already fixed by load order; the random insert only shuffles reveal
 			// order. The exclusive upper bound keeps the newest button off the end.
 			levelButtons.Insert(UnityEngine.Random.Range(0, levelButtons.Count), newLevelButton);
-			x += 196;
+			x += LevelButton.SIZE + LevelButton.MARGIN;
 		}
 	}
 }
