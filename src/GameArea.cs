@@ -59,14 +59,14 @@ public class GameArea : MonoBehaviour
             pos.x = transform.position.x - (levelResource.Size * rect.width / 2) + rect.width / 2;
             for (int k = 0; k < levelResource.Size; k++)
             {
-                GameCell go = Instantiate(cellPrefab, pos, Quaternion.identity);
-                go.name = "cell" + (i * levelResource.Size + k).ToString();
+                GameCell cell = Instantiate(cellPrefab, pos, Quaternion.identity);
+                cell.name = "cell" + (i * levelResource.Size + k).ToString();
                 // CellsData is row-major, so index i*Size+k is row i, column k; its length must be
                 // at least Size*Size.
-                go.Init(levelResource.CellsData[i * levelResource.Size + k]);
-                go.transform.parent = transform;
+                cell.Init(levelResource.CellsData[i * levelResource.Size + k]);
+                cell.transform.parent = transform;
 
-                cells.Add(go);
+                cells.Add(cell);
 
                 pos.x += rect.width;
             }
@@ -186,7 +186,7 @@ public class GameArea : MonoBehaviour
     /// </summary>
     public bool AddPath(GameCell cell)
     {
-        bool currentpath = false;
+        bool accepted = false;
 
         if (currentPath != null && currentPath.Count > 0)
         {
@@ -207,7 +207,7 @@ public class GameArea : MonoBehaviour
                     int sound = currentPath.Count - 1 < dragPipeSound.Length ? currentPath.Count - 1 : dragPipeSound.Length - 1;
                     CoreAudio.PlaySound(dragPipeSound[sound]);
                 }
-                currentpath = true;
+                accepted = true;
             }
 
             // Relinks other paths up to the first cell the current path has taken, so pipes cut
@@ -259,13 +259,13 @@ public class GameArea : MonoBehaviour
                         int sound = currentPath.Count - 1 < dragPipeSound.Length ? currentPath.Count - 1 : dragPipeSound.Length - 1;
                         CoreAudio.PlaySound(dragPipeSound[sound]);
 
-                        currentpath = true;
+                        accepted = true;
                     }
                 }
             }
         }
 
-        return currentpath;
+        return accepted;
     }
 
     /// <summary>
