@@ -172,12 +172,12 @@ public class GameCell : MonoBehaviour
         // Blocks disconnect animations until the connect animation finishes and clears the flag.
         blockDisconectionAnim = true;
         StopAllCoroutines();
-        StartCoroutine(AnimConnectionCoroutine1(4, false));
+        StartCoroutine(AnimPipeCoroutine(4, false));
         if (Type != CellType.Empty)
         {
 			if(avatar.Mouth)
             	avatar.Mouth.State = Mouth.StateType.CLOSE;
-            StartCoroutine(AnimConnectionCoroutine2(4));
+            StartCoroutine(AnimAvatarCoroutine(4));
         }
     }
 
@@ -185,17 +185,17 @@ public class GameCell : MonoBehaviour
     {
         if (!blockDisconectionAnim)
         {
-            StartCoroutine(AnimConnectionCoroutine1(5, false));
+            StartCoroutine(AnimPipeCoroutine(5, false));
             if (Type != CellType.Empty)
             {
 				if(avatar.Mouth)
                 	avatar.Mouth.State = Mouth.StateType.OPEN_CLOSE;
-                StartCoroutine(AnimConnectionCoroutine2(5));
+                StartCoroutine(AnimAvatarCoroutine(5));
             }
         }
     }
 
-    IEnumerator AnimConnectionCoroutine1(int anim, bool col)
+    IEnumerator AnimPipeCoroutine(int anim, bool col)
     {
         // finalColor is the pipe colour when the coroutine starts; it is restored at the end.
         Color startColor = Color.white, finalColor = joinEdge.color;
@@ -266,7 +266,7 @@ public class GameCell : MonoBehaviour
         blockDisconectionAnim = false;
     }
 
-    IEnumerator AnimConnectionCoroutine2(int anim)
+    IEnumerator AnimAvatarCoroutine(int anim)
     {
         Vector3 startScale = Vector3.one;
         Vector3 finalScale = Vector3.one * 1.5f;
